@@ -1,0 +1,7 @@
+namespace ModelBridgeDriver
+{
+    /// <summary>
+    /// Kinds of bridge parameter values.
+    /// </summary>
+    public enum ParameterType { STRING, PASSWORD, ENUMERATED, NUMERIC, BOOLEAN, FILE, DIRECTORY, REPOSITORY_MODEL, REPOSITORY_SUBSET, DATE }
+}
