@@ -54,6 +54,13 @@ namespace ModelBridgeDriver
 
 				DisplayName = bridgeTypeDisplayName;
 			}
+
+			XmlNodeList specifications = e.GetElementsByTagName("Specification");
+			for (int i = 0; i < specifications.Count; i++)
+			{
+				Specification = new BridgeSpecificationType();
+				Specification.parse((XmlElement)specifications[i]);
+			}
 		}
 	}
 
