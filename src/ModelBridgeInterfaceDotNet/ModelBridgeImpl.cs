@@ -88,10 +88,14 @@ namespace ModelBridgeInterfaceDotNet
 			setMIRCallerId(oemLicenseToken);
 
 			// With a handler present, log lines are expected on standard error, so the tool is
-			// told to keep them out of the reply.
+			// told to keep them out of the reply; without one, they stay in the reply.
 			if (logHandler != null)
 			{
 				Environment.SetEnvironmentVariable("BRIVOVEX_LOG_IN_RESPONSE", "false");
+			}
+			else
+			{
+				Environment.SetEnvironmentVariable("BRIVOVEX_LOG_IN_RESPONSE", null);
 			}
 
 			String scriptPath = GetScriptPath();
