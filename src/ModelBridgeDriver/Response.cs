@@ -19,10 +19,14 @@ namespace ModelBridgeDriver
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(reply);
 
-			Response response = new T();
+			Response response;
 			if (doc.DocumentElement.LocalName.Equals("BrivovexErrorResponse"))
 			{
 				response = new ErrorResponse();
+			}
+			else
+			{
+				response = new T();
 			}
 			response.parse(doc.DocumentElement);
 			return response;
