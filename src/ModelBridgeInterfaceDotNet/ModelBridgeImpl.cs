@@ -155,12 +155,20 @@ namespace ModelBridgeInterfaceDotNet
 			// Written as raw UTF-8 bytes so the encoding does not depend on the stdin writer's
 			// default.
 			byte[] requestBytes = Encoding.UTF8.GetBytes(request);
-			p.StandardInput.BaseStream.Write(requestBytes, 0, requestBytes.Length);
+			try
+			{
+				p.StandardInput.BaseStream.Write(requestBytes, 0, requestBytes.Length);
 
-			p.StandardInput.Flush();
-			// Closing stdin signals end of request; without it the tool could wait forever for
-			// more input.
-			p.StandardInput.Close();
+				p.StandardInput.Flush();
+				// Closing stdin signals end of request; without it the tool could wait forever for
+				// more input.
+				p.StandardInput.Close();
+			}
+			catch (System.IO.IOException)
+			{
+				// The tool stopped reading before the whole request was written; its exit code
+				// and output below still decide the reply.
+			}
 
 			// The parameterless wait also waits for the async output and error handlers to drain,
 			// so replyBuilder is complete afterwards.

@@ -225,6 +225,11 @@ namespace ModelBridgeDriver.Tests
 			// ' '^'A'^'6' = 57, 'A'^'B'^',' = 2F, and the last 'B'^' ' = 62.
 			Assert.Equal("<Reply id=\"28632920323030572F62\">-r STDIN -y STDOUT -ts " + ts + " -s /tmp/x.pid</Reply>", reply.Trim());
 			Assert.True(String.IsNullOrEmpty(Environment.GetEnvironmentVariable("SELNOTEC_OEM_CALLER_ID")));
+
+			// A tool that answers without reading the whole request still gives its reply.
+			File.WriteAllText(Path.Combine(home, "bin", "BRIVOVEX.sh"), "#!/bin/sh\necho '<Reply/>'\n");
+			Assert.Equal("<Reply/>", ModelBridgeInterface.Create(home, "AB").Request(new String(' ', 1 << 20), null, null, null).Trim());
+			Assert.True(String.IsNullOrEmpty(Environment.GetEnvironmentVariable("SELNOTEC_OEM_CALLER_ID")));
 		}
 	}
 }
