@@ -133,7 +133,7 @@ namespace ModelBridgeInterfaceDotNet
 					string line = e.Data;
 					if (!String.IsNullOrEmpty(line) && logHandler != null)
 					{
-						logHandler.PrintLogMessage(line, true);
+						logHandler.PrintLogMessage(line, line.StartsWith("<"));
 					}
 				});
 

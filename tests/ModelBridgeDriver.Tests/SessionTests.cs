@@ -184,6 +184,11 @@ namespace ModelBridgeDriver.Tests
 			Assert.Equal(BrivovexStatus.ERROR, broken.Test(new TestRequest { BridgeId = "XmlFileImport" }));
 			Assert.Equal(new[] { "CREATE_PROCESS_FAILED", "UNABLE_TO_START_JVM" }, log.Messages.Select(m => m.Code));
 			Assert.NotEmpty(log.Messages[0].StackTrace);
+
+			log.Clear();
+			BrivovexSession plain = new BrivovexSession(Script("echo 'java: not found' >&2; exit 13"), null) { LogHandler = log };
+			Assert.Equal(BrivovexStatus.ERROR, plain.Test(new TestRequest { BridgeId = "XmlFileImport" }));
+			Assert.Equal((LogLevelType.INFO, "java: not found"), (log.Messages[0].Type, log.Messages[0].Message));
 		}
 
 		[Fact]
