@@ -35,8 +35,8 @@ namespace ModelBridgeDriver
 					E.SetAttribute("bridgeParameterIdentifier", bp.Name);
 					E.SetAttribute("clientSpecifiedText", bp.ClientSpecifiedText);
 					// The value is written as text content, so XML special characters are escaped.
-					XmlText m1Message = doc.CreateTextNode(bp.Value);
-					E.AppendChild(m1Message);
+					XmlText valueText = doc.CreateTextNode(bp.Value);
+					E.AppendChild(valueText);
 				}
 			}
 

@@ -25,10 +25,10 @@ namespace ModelBridgeDriver
 
 			// Searched at any depth; the last Specification found is kept, and it stays null if
 			// there is none.
-			XmlNodeList bridgeParameters = e.GetElementsByTagName("Specification");
-			for (int i = 0; i < bridgeParameters.Count; i++)
+			XmlNodeList specifications = e.GetElementsByTagName("Specification");
+			for (int i = 0; i < specifications.Count; i++)
 			{
-				XmlElement E = (XmlElement)bridgeParameters[i];
+				XmlElement E = (XmlElement)specifications[i];
 				Specification = new BridgeSpecificationType();
 				Specification.parse(E);
 			}
@@ -37,7 +37,7 @@ namespace ModelBridgeDriver
 
 			// BridgeParameter elements are also collected at any depth, so nested ones are
 			// included.
-			bridgeParameters = e.GetElementsByTagName("BridgeParameter");
+			XmlNodeList bridgeParameters = e.GetElementsByTagName("BridgeParameter");
 			for (int i = 0; i < bridgeParameters.Count; i++)
 			{
 				XmlElement E = (XmlElement)bridgeParameters[i];
@@ -68,9 +68,9 @@ namespace ModelBridgeDriver
 			Mandatory = e.GetAttribute("mandatory").Equals("true");
 			Transferable = e.GetAttribute("transferable").Equals("true");
 			Type = ParameterType.STRING;
-			String types = e.GetAttribute("type");
+			String type = e.GetAttribute("type");
 			// Type must be present and match a ParameterType name, or Enum.Parse throws.
-			Type = (ParameterType)Enum.Parse(typeof(ParameterType), types);
+			Type = (ParameterType)Enum.Parse(typeof(ParameterType), type);
 			OpenMode = OpenModeType.DEFAULT;
 
 			// openMode is read only for FILE and DIRECTORY parameters; all others keep DEFAULT.

@@ -32,12 +32,12 @@ namespace ModelBridgeInterfaceDotNet
 		/// </summary>
 		private String GetScriptPath()
 		{
-			string shellSuffix = "BRIVOVEX.sh";
+			string scriptName = "BRIVOVEX.sh";
 			if (isWindowsPlatform())
 			{
-				shellSuffix = "BRIVOVEX.bat";
+				scriptName = "BRIVOVEX.bat";
 			}
-			return System.IO.Path.Combine(brivovexHome, "bin", shellSuffix);
+			return System.IO.Path.Combine(brivovexHome, "bin", scriptName);
 		}
 
 		/// <summary>
@@ -234,8 +234,8 @@ namespace ModelBridgeInterfaceDotNet
 				{
 
 					LogMessageType m = messages[i];
-					XmlElement message = createMessageElement(doc, m);
-					logElement.AppendChild(message);
+					XmlElement messageElement = createMessageElement(doc, m);
+					logElement.AppendChild(messageElement);
 
 				}
 			}
@@ -244,20 +244,20 @@ namespace ModelBridgeInterfaceDotNet
 
 		}
 
-		private XmlElement createMessageElement(XmlDocument doc, LogMessageType obj)
+		private XmlElement createMessageElement(XmlDocument doc, LogMessageType message)
 		{
-			XmlElement m1 = doc.CreateElement("common", "Message", NS_COMMON);
+			XmlElement messageElement = doc.CreateElement("common", "Message", NS_COMMON);
 
-			m1.SetAttribute("type", obj.Type.ToString());
-			m1.SetAttribute("code", obj.Code);
+			messageElement.SetAttribute("type", message.Type.ToString());
+			messageElement.SetAttribute("code", message.Code);
 
-			XmlText m1Message = doc.CreateTextNode(obj.Message);
-			m1.AppendChild(m1Message);
+			XmlText messageText = doc.CreateTextNode(message.Message);
+			messageElement.AppendChild(messageText);
 
 			// A null stack trace becomes an empty attribute so the attribute is always present.
-			m1.SetAttribute("stackTrace", obj.StackTrace != null ? obj.StackTrace : "");
+			messageElement.SetAttribute("stackTrace", message.StackTrace != null ? message.StackTrace : "");
 
-			return m1;
+			return messageElement;
 		}
 
 		private void setMIRCallerId(String id)
