@@ -23,8 +23,7 @@ namespace ModelBridgeDriver
 			element.SetAttribute("browseParameterIdentifier", BrowseParameterIdentifier);
 			element.SetAttribute("file", BrowseFile);
 			// The log level is written as its numeric enum value, not as its name.
-			int x = (int)LogLevel;
-			element.SetAttribute("logLevel", x.ToString());
+			element.SetAttribute("logLevel", ((int)LogLevel).ToString());
 		}
 
 		/// <summary>

@@ -12,8 +12,7 @@ namespace ModelBridgeInterfaceDotNet
 
         public static ModelBridgeInterface Create(String brivovexHome, String oemLicenseToken)
         {
-			ModelBridgeInterface m = new ModelBridgeImpl(brivovexHome, oemLicenseToken);
-            return m;
+            return new ModelBridgeImpl(brivovexHome, oemLicenseToken);
         }
     }
 }
